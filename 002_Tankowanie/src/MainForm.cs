@@ -107,7 +107,7 @@ namespace Tankowanie
 			// 
 			this.WprowadzBtn.Location = new System.Drawing.Point(58, 35);
 			this.WprowadzBtn.Name = "WprowadzBtn";
-			this.WprowadzBtn.Size = new System.Drawing.Size(125, 20);
+			this.WprowadzBtn.Size = new System.Drawing.Size(125, 22);
 			this.WprowadzBtn.TabIndex = 1;
 			this.WprowadzBtn.Text = "Wprowadź";
 			this.WprowadzBtn.Click += new System.EventHandler(this.WprowadzBtn_Click);
@@ -116,7 +116,7 @@ namespace Tankowanie
 			// 
 			this.UstawieniaBtn.Location = new System.Drawing.Point(58, 200);
 			this.UstawieniaBtn.Name = "UstawieniaBtn";
-			this.UstawieniaBtn.Size = new System.Drawing.Size(125, 20);
+			this.UstawieniaBtn.Size = new System.Drawing.Size(125, 22);
 			this.UstawieniaBtn.TabIndex = 2;
 			this.UstawieniaBtn.Text = "Ustawienia";
 			this.UstawieniaBtn.Click += new System.EventHandler(this.UstawieniaBtn_Click);
@@ -126,7 +126,7 @@ namespace Tankowanie
 			this.ZakonczBtn.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
 			this.ZakonczBtn.Location = new System.Drawing.Point(58, 240);
 			this.ZakonczBtn.Name = "ZakonczBtn";
-			this.ZakonczBtn.Size = new System.Drawing.Size(125, 20);
+			this.ZakonczBtn.Size = new System.Drawing.Size(125, 22);
 			this.ZakonczBtn.TabIndex = 3;
 			this.ZakonczBtn.Text = "Zakończ";
 			this.ZakonczBtn.Click += new System.EventHandler(this.ZakonczBtn_Click);
@@ -135,7 +135,7 @@ namespace Tankowanie
 			// 
 			this.PrzegladBtn.Location = new System.Drawing.Point(58, 9);
 			this.PrzegladBtn.Name = "PrzegladBtn";
-			this.PrzegladBtn.Size = new System.Drawing.Size(125, 20);
+			this.PrzegladBtn.Size = new System.Drawing.Size(125, 22);
 			this.PrzegladBtn.TabIndex = 4;
 			this.PrzegladBtn.Text = "Przegląd";
 			this.PrzegladBtn.Click += new System.EventHandler(this.PrzegladBtn_Click);
@@ -144,7 +144,7 @@ namespace Tankowanie
 			// 
 			this.SynchronizujBtn.Location = new System.Drawing.Point(58, 137);
 			this.SynchronizujBtn.Name = "SynchronizujBtn";
-			this.SynchronizujBtn.Size = new System.Drawing.Size(125, 20);
+			this.SynchronizujBtn.Size = new System.Drawing.Size(125, 22);
 			this.SynchronizujBtn.TabIndex = 5;
 			this.SynchronizujBtn.Text = "Synchronizuj";
 			this.SynchronizujBtn.Click += new System.EventHandler(this.SynchronizujBtn_Click);

@@ -187,8 +187,8 @@ namespace Tankowanie
 			this.AutoScroll = true;
 			this.ClientSize = new System.Drawing.Size(240, 268);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
-																		  this.toolBar1,
-																		  this.ZdarzeniaLV});
+																		  this.ZdarzeniaLV,
+																		  this.toolBar1});
 			this.KeyPreview = true;
 			this.Name = "PrzegladForm";
 			this.Text = "Przegląd";

@@ -94,6 +94,7 @@ namespace Tankowanie {
 			this.toolBar1.Buttons.Add(this.UstawieniaOkTBB);
 			this.toolBar1.Buttons.Add(this.UstawieniaSepTBB);
 			this.toolBar1.Buttons.Add(this.UstawieniaAnulujTBB);
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.Name = "toolBar1";
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
