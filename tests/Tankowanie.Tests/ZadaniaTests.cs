@@ -202,6 +202,15 @@ namespace Tankowanie.Tests
 		}
 
 		[Fact]
+		public void UnreadableCars_IsNotOverwrittenAtStart()
+		{
+			File.WriteAllText(Okno.Plik("Cars.xml"), "to nie jest XML");
+			Okno.Uruchom(f => { });
+
+			Assert.Equal("to nie jest XML", File.ReadAllText(Okno.Plik("Cars.xml")));
+		}
+
+		[Fact]
 		public void Anuluj_InEntryDialogAndUstawienia_ChangesNothing()
 		{
 			File.WriteAllText(Okno.Plik("Tankowania.xml"), TrzyTankowania);
