@@ -328,6 +328,10 @@ namespace Tankowanie
 					BladCzytania = System.IO.File.Exists(NazwaXmlTankowan);
 				}
 			}
+			else
+			{
+				this.DocTankowania.LoadXml(string.Format("<{0}></{0}>", idTankowania));
+			}
 		}
 
 		public void UsunPozycjeTankowania(string AId)

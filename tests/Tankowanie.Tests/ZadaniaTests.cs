@@ -202,10 +202,10 @@ namespace Tankowanie.Tests
 		}
 
 		[Fact]
-		public void UnreadableCars_IsNotOverwrittenAtStart()
+		public void UnreadableCars_IsNotOverwrittenAtStart_AndWprowadzStillWorks()
 		{
 			File.WriteAllText(Okno.Plik("Cars.xml"), "to nie jest XML");
-			Okno.Uruchom(f => { });
+			Okno.Uruchom(f => Okno.Kliknij(f, "WprowadzBtn"), d => Okno.Wpisz(d, null, "100", "10"));
 
 			Assert.Equal("to nie jest XML", File.ReadAllText(Okno.Plik("Cars.xml")));
 		}
