@@ -643,7 +643,7 @@ namespace Tankowanie
 					}
 				}
 			}
-			if (BylyZmiany)
+			if (BylyZmiany && !BladCzytania)
 			{
 				this.SaveCars();
 			}
