@@ -557,16 +557,17 @@ namespace Tankowanie
 			req.ContentLength = byte1.Length;
 
 			// Pisanie do requesta
-			Stream newStream = req.GetRequestStream();
-			newStream.Write(byte1, 0, byte1.Length);
-			newStream.Close();
-			HttpWebResponse webresp = (HttpWebResponse)req.GetResponse();
-			Stream respStream = webresp.GetResponseStream();
-			StreamReader sr = new StreamReader(respStream);
-			string reply = sr.ReadToEnd();
-			sr.Close();
-			respStream.Close();
-			webresp.Close();
+			using (Stream newStream = req.GetRequestStream())
+			{
+				newStream.Write(byte1, 0, byte1.Length);
+			}
+			string reply;
+			using (HttpWebResponse webresp = (HttpWebResponse)req.GetResponse())
+			using (Stream respStream = webresp.GetResponseStream())
+			using (StreamReader sr = new StreamReader(respStream))
+			{
+				reply = sr.ReadToEnd();
+			}
 			XmlDocument xreply = new XmlDocument();
 			xreply.XmlResolver = null;
 			bool IsReplyOk = false;
