@@ -553,13 +553,13 @@ namespace Tankowanie
 			xnode.InnerXml += DocTankowania.OuterXml;
 			
 			string PostData = xdoc.OuterXml;
-			byte[] byte1 = encoding.GetBytes(PostData);
-			req.ContentLength = byte1.Length;
+			byte[] PostBytes = encoding.GetBytes(PostData);
+			req.ContentLength = PostBytes.Length;
 
 			// Pisanie do requesta
 			using (Stream newStream = req.GetRequestStream())
 			{
-				newStream.Write(byte1, 0, byte1.Length);
+				newStream.Write(PostBytes, 0, PostBytes.Length);
 			}
 			string reply;
 			using (HttpWebResponse webresp = (HttpWebResponse)req.GetResponse())
@@ -585,9 +585,9 @@ namespace Tankowanie
 				return;
 			}
 
-			int poeis = 0;
-			int doeis = 0;
-			int edeis = 0;
+			int usunieto = 0;
+			int dodano = 0;
+			int poprawiono = 0;
 			bool BylyZmiany = false;
 			XmlNodeList elemList = xreply.GetElementsByTagName(idCar);
 			foreach (XmlNode node in elemList)
@@ -605,41 +605,41 @@ namespace Tankowanie
 						default: break;
 					}
 				}
-				XmlNode j = DocCars.SelectSingleNode(string.Format("descendant::{1}[{2}='{3}']", idCars, idCar, idID, id));
+				XmlNode carNode = DocCars.SelectSingleNode(string.Format("descendant::{1}[{2}='{3}']", idCars, idCar, idID, id));
 				if (del)
 				{
-					if (j != null)
+					if (carNode != null)
 					{
 						if (UsunPozycjeSamochodu(id))
 						{
 							BylyZmiany = true;
-							poeis += 1;
+							usunieto += 1;
 						}
 					}
 				}
-				else if (j == null)
+				else if (carNode == null)
 				{
 					if (DodajPozycjeSamochodu(id, nm))
 					{
 						BylyZmiany = true;
-						doeis += 1;
+						dodano += 1;
 					}
 				}
 				else
 				{
-					XmlNode rsl = null;
-					foreach (XmlNode n in j)
+					XmlNode nameNode = null;
+					foreach (XmlNode n in carNode)
 					{
 						switch (n.Name)
 						{
-							case idName: rsl = n; break;
+							case idName: nameNode = n; break;
 							default: break;
 						}
 					}
-					if (nm != rsl.InnerText)
+					if (nm != nameNode.InnerText)
 					{
-						rsl.InnerText = nm;
-						edeis += 1;
+						nameNode.InnerText = nm;
+						poprawiono += 1;
 						BylyZmiany = true;
 					}
 				}
@@ -648,7 +648,7 @@ namespace Tankowanie
 			{
 				this.SaveCars();
 			}
-			MessageBox.Show(string.Format("Zsynchronizowano samochody.\n\nDodano {1}\nPoprawiono {2}\nUsunięto {0}", poeis, doeis, edeis));
+			MessageBox.Show(string.Format("Zsynchronizowano samochody.\n\nDodano {1}\nPoprawiono {2}\nUsunięto {0}", usunieto, dodano, poprawiono));
 		}
 
 	}
