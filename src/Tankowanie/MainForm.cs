@@ -266,7 +266,7 @@ namespace Tankowanie
 			try
 			{
 				DocCars.Load(NazwaXmlCars);
-				XmlNodeList elemList = DocCars.GetElementsByTagName(idCar); ;
+				XmlNodeList elemList = DocCars.GetElementsByTagName(idCar);
 				foreach (XmlNode node in elemList)
 				{
 					string id = "";
@@ -303,7 +303,7 @@ namespace Tankowanie
 				try
 				{
 					this.DocTankowania.Load(NazwaXmlTankowan);
-					XmlNodeList elemList = DocTankowania.GetElementsByTagName(idTankowanie); ;
+					XmlNodeList elemList = DocTankowania.GetElementsByTagName(idTankowanie);
 					foreach (XmlNode node in elemList)
 					{
 						string id = null;
@@ -540,7 +540,7 @@ namespace Tankowanie
 
 		private void SynchronizujBtn_Click(object sender, System.EventArgs e)
 		{
-			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(string.Format(
+			WebRequest req = WebRequest.Create(string.Format(
 				"http://service.example/sync.php?usr={0}&pwd={1}",
 				this.Uzytkownik, 
 				SzyfrowanieHasel.EncodePassword(this.Haslo)));
@@ -562,7 +562,7 @@ namespace Tankowanie
 				newStream.Write(PostBytes, 0, PostBytes.Length);
 			}
 			string reply;
-			using (HttpWebResponse webresp = (HttpWebResponse)req.GetResponse())
+			using (WebResponse webresp = req.GetResponse())
 			using (Stream respStream = webresp.GetResponseStream())
 			using (StreamReader sr = new StreamReader(respStream))
 			{
@@ -605,7 +605,7 @@ namespace Tankowanie
 						default: break;
 					}
 				}
-				XmlNode carNode = DocCars.SelectSingleNode(string.Format("descendant::{1}[{2}='{3}']", idCars, idCar, idID, id));
+				XmlNode carNode = DocCars.SelectSingleNode(string.Format("descendant::{0}[{1}='{2}']", idCar, idID, id));
 				if (del)
 				{
 					if (carNode != null)
