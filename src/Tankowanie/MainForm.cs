@@ -16,7 +16,7 @@ namespace Tankowanie
     /// </summary>
     public class MainForm : System.Windows.Forms.Form
     {
-        private const string kkey = @"SOFTWARE\Systemy\Tankowanie";
+        private const string regKeyPath = @"SOFTWARE\Systemy\Tankowanie";
         const string idSynchroData = "synchro_data";
         const string idTankowania = "tankowania";
         const string idName = "name";
@@ -247,11 +247,11 @@ namespace Tankowanie
 
 		private void MainForm_Load(object sender, System.EventArgs e)
 		{
-			reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(kkey, true);
+			reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regKeyPath, true);
 			if (reg == null)
 			{
-				Microsoft.Win32.Registry.LocalMachine.CreateSubKey(kkey);
-				reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(kkey, true);
+				Microsoft.Win32.Registry.LocalMachine.CreateSubKey(regKeyPath);
+				reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regKeyPath, true);
 			}
 
 			NazwaXmlTankowan = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Tankowania.xml";
